@@ -43,8 +43,8 @@ public class TelevisionSounds : MonoBehaviour
     public void PowerButton()
     {
         // The clip is picked from the TV state at call time, which is after Television has toggled
-        // it.
-        powerButtonAudioSource.clip = myTV.IsTVOn() ? switchOFF : switchON;
+        // it, so a TV that is now on has just been switched on.
+        powerButtonAudioSource.clip = myTV.IsTVOn() ? switchON : switchOFF;
         powerButtonAudioSource.Play();
     }
 
