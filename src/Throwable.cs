@@ -18,7 +18,7 @@ public abstract class Throwable : InteractiveItem
     public void ThrowItem(Throwable item, Vector3 targetPos)
     {
         // Only the held item can be thrown, and throwing releases the hold.
-        if(itemBeingUsed.Equals(item))
+        if(item.Equals(itemBeingUsed))
         {
             item.GetComponent<Rigidbody>().velocity = BallisticVel(targetPos, item.transform.position, throwAngle);
             DeselectItem();
