@@ -60,7 +60,6 @@ namespace UnityEngine
         /// <summary>Stays set: no transition of the stand-in's controller consumes it.</summary>
         public void SetTrigger(string name) => parameters[name] = true;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is true;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { name = current?.name };
 
         /// <summary>States switch at once, so there is never a next state.</summary>

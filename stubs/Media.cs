@@ -110,7 +110,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
 
         public override string ToString() => $"enabled {enabled} positions [{string.Join(", ", positions)}] width {startWidth}";
     }

@@ -51,8 +51,8 @@ public class CreatureTests
             if (act == "Sit") Assert.True(animator.GetBool("Sit"));
             if (act == "Yawn") Assert.True(animator.GetBool("Tired") && animator.GetBool("Yawn"));
             if (act == "Crouch") Assert.True(animator.GetBool("Crouch"));
-            idleIndexes.Add(animator.GetInteger("idleIndex"));
-            Assert.InRange(animator.GetInteger("idles"), 0, 1);
+            idleIndexes.Add(int.Parse(Regex.Match(animator.ToString(), @"idleIndex=(\d+)").Groups[1].Value));
+            Assert.Matches("idles=[01]( |$)", animator.ToString());
         }
         Assert.InRange(acts.Count, 6, 12);
         Assert.Contains("Move", acts);
