@@ -45,6 +45,9 @@ public class Host
                     Engine.Frame();
                 }
                 break;
+            case "look" when head == null:
+                Console.WriteLine("no head in this scene");
+                break;
             case "look":
                 var target = a.Length == 4 ? new Vector3(Number(a[1]), Number(a[2]), Number(a[3])) : named.transform.position;
                 head.rotation = Quaternion.LookRotation(target - head.position);

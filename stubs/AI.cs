@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+    public enum NavMeshPathStatus { PathComplete, PathPartial }
 
     public struct NavMeshHit
     {

@@ -35,14 +35,12 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
         public Collider collider;
-        public float distance;
     }
 
     public static class Physics
@@ -71,7 +69,7 @@ namespace UnityEngine
                 if (near > 0 && near <= far && near < best)
                 {
                     best = near;
-                    hitInfo = new RaycastHit { point = origin + d * near, collider = c, distance = near };
+                    hitInfo = new RaycastHit { point = origin + d * near, collider = c };
                 }
             }
             return hitInfo.collider != null;
@@ -125,8 +123,8 @@ namespace UnityEngine
 
         private static void Collide(string message, Collider own, Collider other)
         {
-            own.gameObject.SendMessage(message, new Collision { gameObject = other.gameObject, collider = other });
-            other.gameObject.SendMessage(message, new Collision { gameObject = own.gameObject, collider = own });
+            own.gameObject.SendMessage(message, new Collision { gameObject = other.gameObject });
+            other.gameObject.SendMessage(message, new Collision { gameObject = own.gameObject });
         }
 
         /// <summary>Pushes the body out along the shallowest axis; it bounces, and rolls with friction on a floor.</summary>
