@@ -170,9 +170,9 @@ public static class Scenes
         const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         foreach (var (field, value) in fields)
         {
-            var type = target.GetType();
-            while (type.GetField(field, any) == null) type = type.BaseType;
-            type.GetField(field, any).SetValue(target, value);
+            FieldInfo info = null;
+            for (var type = target.GetType(); info == null; type = type.BaseType) info = type.GetField(field, any);
+            info.SetValue(target, value);
         }
         return target;
     }

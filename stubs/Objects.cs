@@ -26,7 +26,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectsOfType(typeof(T)).FirstOrDefault();
 
         public static Object[] FindObjectsOfType(Type type) =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
+            Engine.Active().Where(type.IsInstanceOfType).ToArray();
 
         /// <summary>Copies the object and its components' fields; the copy is active.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

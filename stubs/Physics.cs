@@ -80,7 +80,7 @@ namespace UnityEngine
         private static float Axis(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
         private static List<Collider> Colliders() =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().ToList();
+            Engine.Active().OfType<Collider>().ToList();
 
         private static bool Overlap(Collider a, Collider b, float margin)
         {
