@@ -29,6 +29,12 @@ public class Host
     {
         var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (a.Length == 0) return;
+        var form = Form(a);
+        if (form != null)
+        {
+            Console.WriteLine("usage: " + form);
+            return;
+        }
         var head = Camera.main?.transform;
         var named = a.Length > 1 ? Engine.Find(a[1]) : null;
         if (named == null && (a[0] == "show" || a[0] == "press" || a[0] == "look" && a.Length == 2))
@@ -91,6 +97,19 @@ public class Host
     }
 
     private static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    private static bool IsNumber(string s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+
+    /// <summary>The README's form of a command whose arguments do not fit it, else null.</summary>
+    private static string Form(string[] a) => a[0] switch
+    {
+        "wait" when a.Length != 2 || !IsNumber(a[1]) => "wait SECONDS",
+        "look" when a.Length != 2 && (a.Length != 4 || !a.Skip(1).All(IsNumber)) => "look NAME or look X Y Z",
+        "key" when a.Length != 2 || !Enum.GetNames<KeyCode>().Contains(a[1], StringComparer.OrdinalIgnoreCase) => "key KEY",
+        "headset" or "focus" or "pause" when a.Length != 2 || a[1] != "on" && a[1] != "off" => a[0] + " off|on",
+        "press" when a.Length < 3 => "press NAME METHOD [ARG]",
+        _ => null
+    };
 
     /// <summary>The gaze moves Over/Out to the interactive item that the head's ray hits.</summary>
     private void Gaze()

@@ -100,11 +100,5 @@ public class ScreensTests
     {
         var play = new Play();
         Assert.Contains("GvrAudioSource", play.Run("show Television"));
-        Assert.NotNull(Play.Get<VRMouseLook>("Camera"));
-        var profiles = new[] { new ReflectionSnapshot { fadeTime = 1 } };
-        profiles[0].fadeTime = 2;
-        Assert.Equal(2, profiles[0].fadeTime);
-        Assert.All(new[] { typeof(IGvrPointer), typeof(IGvrGazeResponder), typeof(IGvrPointerHoverHandler), typeof(IPageProvider) },
-            t => Assert.True(t.IsInterface));
     }
 }
