@@ -233,8 +233,8 @@ public class EatState : IBehaviour
         GameObjectUtils.ChangeLayer(behaviour.transform, GameObjectUtils.LAYER_DEFAULT);
         behaviour.currentBehaviour = behaviour.idleState;
         behaviour.idleState.Move();
-        // Reset to the full delay so the next hungry wait cries after timeToCry.
-        cryTimer = timeToCry;
+        // Reset so the next hungry wait cries after the full timeToCry.
+        cryTimer = 0;
     }
     public void ToAttentionState() { }
     public void ToEatState() { }

@@ -23,6 +23,7 @@ public class FetchState : IBehaviour
     private Transform neckTransform;
     private Quaternion targetNeckRotation;
     private Quaternion lastFrameRotation;
+    private Coroutine neckCoroutine;
 
     private float unreachableTimer = 0;
     public float distanceToLeaveToy = 2.75f;
@@ -58,6 +59,7 @@ public class FetchState : IBehaviour
                 if (IsReachable(behaviour.transform.position, targetToy.transform.position) && !toyPickable.picked)
                 {
                     behaviour.movementController.SetMoveTarget(targetToy.transform.position);
+                    unreachableTimer = 0;
                 }
                 else
                 {
@@ -96,6 +98,8 @@ public class FetchState : IBehaviour
     public void SetTargetToy(GameObject toy)
     {
         behaviour.animator.SetBool("Pelota", false);
+        // A dip still running for the previous toy must not end for this one.
+        if (neckCoroutine != null) behaviour.StopCoroutine(neckCoroutine);
         RotateNeck(baseNeckAngle);
 
         // A new throw while carrying a toy drops the old one first, which also clears any pending
@@ -115,7 +119,10 @@ public class FetchState : IBehaviour
     {
         // to move to the toy, use movement controller
         chasingToy = true;
+        unreachableTimer = 0;
 
+        // A toy thrown again while chasing keeps a single handler.
+        Movement.OnTargetReach -= StopChasingToy;
         Movement.OnTargetReach += StopChasingToy;
     }
 
@@ -147,7 +154,7 @@ public class FetchState : IBehaviour
 
             RotateNeck(pickingMaxAngle);
 
-            behaviour.StartCoroutine(WaitForNeckAngle(pickingMaxAngle, EndPicking));
+            neckCoroutine = behaviour.StartCoroutine(WaitForNeckAngle(pickingMaxAngle, EndPicking));
         }
     }
 
@@ -160,12 +167,12 @@ public class FetchState : IBehaviour
         {
             TakeToy();
 
-            behaviour.StartCoroutine(WaitForNeckAngle(baseNeckAngle, BringToPlayer));
+            neckCoroutine = behaviour.StartCoroutine(WaitForNeckAngle(baseNeckAngle, BringToPlayer));
         }
         else
         {
             behaviour.animator.SetBool("Pelota", false);
-            behaviour.StartCoroutine(WaitForNeckAngle(baseNeckAngle, ToAttentionState));
+            neckCoroutine = behaviour.StartCoroutine(WaitForNeckAngle(baseNeckAngle, ToAttentionState));
         }
 
     }
@@ -209,6 +216,9 @@ public class FetchState : IBehaviour
         {
             toyPickable.DropItem(false);
             toyTaken = false;
+
+            // The play sound comes 0.6 seconds after the drop, and only 60% of the time.
+            behaviour.StartCoroutine(WaitForAction(0.6f, PlayGrowl));
         }
 
         StopBringingToPlayer();
@@ -217,9 +227,6 @@ public class FetchState : IBehaviour
         targetToy = null;
 
         behaviour.animator.SetBool("Pelota", false);
-
-        // The play sound comes 0.6 seconds after the drop, and only 60% of the time.
-        behaviour.StartCoroutine(WaitForAction(0.6f, PlayGrowl));
     }
 
     public void BringToPlayer()
@@ -288,6 +295,7 @@ public class FetchState : IBehaviour
     private void ResetToDefault()
     {
         unreachableTimer = 0;
+        if (neckCoroutine != null) behaviour.StopCoroutine(neckCoroutine);
 
         if(chasingToy)
         {

@@ -28,7 +28,7 @@ public class LoadingController : MonoBehaviour
     void SyncLoadLevel(string levelName)
     {
         async = SceneManager.LoadSceneAsync(levelName);
-        Load();
+        StartCoroutine(Load());
     }
 
     IEnumerator Load()

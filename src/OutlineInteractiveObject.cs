@@ -12,9 +12,10 @@ public class OutlineInteractiveObject : MonoBehaviour {
 	private void OnEnable()
 	{
 		m_material = GetComponent<Renderer>().material;
-		// The starting shader is saved so ClearOutline can restore it after the outline shader is
-		// swapped in.
-		m_shader = m_material.shader;
+		// The starting shader is saved once, so ClearOutline can restore it after the outline shader
+		// is swapped in, even if the object was disabled while outlined.
+		if (m_shader == null)
+			m_shader = m_material.shader;
 		m_InteractiveItem.OnOver += HandleOver;
 		m_InteractiveItem.OnOut += HandleOut;
 	}

@@ -44,14 +44,15 @@ public class PatternGenetics : MonoBehaviour
 	}
 
     /// <summary>
-    /// With probability generationDeviation the pattern moves one step; otherwise it is inherited.
+    /// With probability generationDeviation the pattern moves one step, kept within 0 to
+    /// numberOfPatterns - 1; otherwise it is inherited.
     /// For example, parent 2 gives 1, 2 or 3 with chances 0.2, 0.6 and 0.2.
     /// </summary>
     private int GetRandomChildPattern(int parentColor)
     {
         float colorR = Random.Range(0f, 1f);
         if (colorR <= generationDeviation)
-            return Random.Range(0, 2) == 0 ? parentColor - 1 : parentColor + 1;
+            return Mathf.Clamp(Random.Range(0, 2) == 0 ? parentColor - 1 : parentColor + 1, 0, numberOfPatterns - 1);
 
         return parentColor;
     }  

@@ -27,14 +27,14 @@ public abstract class Throwable : InteractiveItem
 
     private Vector3 GetPlayerPosition()
     {
-        // Needs an object tagged "Player"; it is looked up on every throw.
+        // Needs an object tagged "Player".
         return GameObject.FindGameObjectWithTag("Player").transform.position;
     }
 
     private Vector3 BallisticVel(Vector3 targetPos, Vector3 currentPos, float angle)
     {
-        // Direction and distance are measured from the player's position.
-        var dir = targetPos - GetPlayerPosition();
+        // Direction and distance are measured from the item's position.
+        var dir = targetPos - currentPos;
         var h = dir.y;
         dir.y = 0;
         var dist = dir.magnitude;

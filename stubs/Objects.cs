@@ -131,6 +131,8 @@ namespace UnityEngine
             c.Advance();
             return c;
         }
+
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
     }
 
     /// <summary>Position and rotation are kept local and composed through the parents; scale stays local.</summary>

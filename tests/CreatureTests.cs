@@ -92,7 +92,7 @@ public class CreatureTests
         play.Until(log => creature.currentBehaviour == creature.idleState, 3);
         Assert.True(creature.movementController.moving || creature.animator.GetBool("Moving"));
         play.Until(log => log.Contains("Tengo hambre, no hay comida"), 200, 1);
-        var cry = play.Run("wait 3");
+        var cry = play.Run("wait 6");
         Assert.Contains("[sound] Creature: cry", cry);
         Assert.True(creature.animator.GetBool("cry"));
         Assert.True(Vector3.Dot(creature.transform.forward, -creature.transform.position.normalized) > 0.9f);
@@ -155,6 +155,29 @@ public class CreatureTests
         Assert.False(creature.movementController.moving);
         play.Run("wait 0.7");
         Assert.Same(creature.idleState, creature.currentBehaviour);
+    }
+
+    [Fact]
+    public void ARethrowOrHungerDuringTheFetchLeavesNoSecondBite()
+    {
+        foreach (var during in new[] { "chase", "dip", "hunger" })
+        {
+            var play = new Play();
+            var creature = Creature;
+            play.Run("look Ball", "click", "look 0 2 6", "click");
+            if (during == "chase") play.Run("wait 2");
+            else play.Until(l => creature.animator.GetBool("Pelota"), 15);
+            if (during == "hunger")
+            {
+                creature.GetComponent<HungerController>().currentHunger = 75;
+                Assert.DoesNotContain("Ball: bite", play.Until(l => l.Contains("Voy a comer"), 10) + play.Run("wait 2"));
+                continue;
+            }
+            play.Run("press Ball Click", "press Camera Click", "look 0 2 4", "click");
+            var log = play.Until(l => creature.currentBehaviour == creature.attentionState, 30);
+            Assert.Single(Regex.Matches(log, "Ball: bite"));
+            Assert.InRange(Play.Flat(creature.transform.position, Vector3.zero), 2.8f, 3.4f);
+        }
     }
 
     [Fact]

@@ -117,7 +117,7 @@ public class ObjectsTests
         Assert.All(skins, m => Assert.Equal(new Color(0.8f, 0.5f, 0.2f), m.GetColor("_ColorSkin")));
         Assert.All(skins, m => Assert.Equal(2f, m.GetFloat("_NumberPattern")));
         bool patternMoved = false;
-        for (int generation = 0; generation < 8; generation++)
+        for (int generation = 0; generation < 30; generation++)
         {
             var colors = skins.Select(m => m.GetColor("_ColorSkin")).ToArray();
             var patterns = skins.Select(m => m.GetFloat("_NumberPattern")).ToArray();
@@ -129,6 +129,7 @@ public class ObjectsTests
                 var c = skins[i].GetColor("_ColorSkin");
                 foreach (var (now, before) in new[] { (c.r, colors[i].r), (c.g, colors[i].g), (c.b, colors[i].b) })
                     Assert.InRange(now, before * 0.9f - 1e-5f, Math.Min(1f, before * 1.1f + 1e-5f));
+                Assert.InRange(skins[i].GetFloat("_NumberPattern"), 0, 3);
                 float step = Math.Abs(skins[i].GetFloat("_NumberPattern") - patterns[i]);
                 Assert.True(step == 0 || step == 1);
                 patternMoved |= step == 1;
@@ -146,12 +147,13 @@ public class ObjectsTests
         var toy = toyObject.AddComponent<Toy>();
         var body = toy.GetComponent<Rigidbody>();
         body.useGravity = false;
+        toy.transform.position = new Vector3(0, 0, 2);
         toy.OnSelect();
         var log = play.Run("press FoodBowl OnSelect");
         Assert.Contains("FoodBowl selected.", log);
         Assert.DoesNotContain("Refilling", log);
         toy.ThrowItem(toy, new Vector3(0, 0, 10));
-        Assert.Equal(10.64f, body.velocity.magnitude, 2);
+        Assert.Equal(9.52f, body.velocity.magnitude, 2);
         Assert.Equal(0.5f, body.velocity.y / body.velocity.magnitude, 3);
         Assert.Contains("Refilling", play.Run("press FoodBowl OnSelect"));
         body.velocity = Vector3.zero;
