@@ -28,7 +28,7 @@ public class EatState : IBehaviour
     private float eatingMinAngle = -60f;
     private float eatingMaxAngle = -75f;
 
-    private bool exitBool = false;
+    private bool exiting = false;
 
     private float cryTimer;
     public float timeToCry = 5;
@@ -76,9 +76,9 @@ public class EatState : IBehaviour
                 Debug.Log("Tengo hambre, no hay comida");
             }
             // Exit state menu
-            else if (!exitBool)
+            else if (!exiting)
             {
-                exitBool = true;
+                exiting = true;
                 StopEating();
                 behaviour.StartCoroutine(WaitForNeckAngle(baseNeckAngle, ToIdleState));
                 Debug.Log("Estoy comido XD");
@@ -115,9 +115,9 @@ public class EatState : IBehaviour
 
 
         // Sate is satisfied
-        if (hungerController.currentHunger <= 0 && !exitBool)
+        if (hungerController.currentHunger <= 0 && !exiting)
         {
-            exitBool = true;
+            exiting = true;
             StopEating();
 
             behaviour.StartCoroutine(WaitForNeckAngle(baseNeckAngle, ToIdleState));
@@ -208,7 +208,7 @@ public class EatState : IBehaviour
         rotatingNeck = true;
     }
     delegate void AfterNeckAction();
-    private IEnumerator WaitForNeckAngle(float targetAngle, AfterNeckAction Action)
+    private IEnumerator WaitForNeckAngle(float targetAngle, AfterNeckAction afterAction)
     {
         // Polls each frame until the neck's z is within 1 degree of the target; it never ends if
         // that angle is not reached.
@@ -217,7 +217,7 @@ public class EatState : IBehaviour
             yield return null;
         }
         
-        Action.Invoke();
+        afterAction.Invoke();
     }
 
     public void ToIdleState()
@@ -229,7 +229,7 @@ public class EatState : IBehaviour
         }
 
         eating = false;
-        exitBool = false;
+        exiting = false;
         GameObjectUtils.ChangeLayer(behaviour.transform, GameObjectUtils.LAYER_DEFAULT);
         behaviour.currentBehaviour = behaviour.idleState;
         behaviour.idleState.Move();

@@ -218,7 +218,7 @@ public class FetchState : IBehaviour
             toyTaken = false;
 
             // The play sound comes 0.6 seconds after the drop, and only 60% of the time.
-            behaviour.StartCoroutine(WaitForAction(0.6f, PlayGrowl));
+            behaviour.StartCoroutine(WaitForAction(0.6f, PlayPlaySound));
         }
 
         StopBringingToPlayer();
@@ -276,7 +276,7 @@ public class FetchState : IBehaviour
         afterAction.Invoke();
     }
 
-    private void PlayGrowl()
+    private void PlayPlaySound()
     {
         if(Random.value < 0.6f)
         {

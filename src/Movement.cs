@@ -113,10 +113,10 @@ public class Movement : MonoBehaviour
     public bool IsReachable(Vector3 sourcePos, Vector3 targetPos)
     {
         NavMeshHit hit;
-        bool isReachable = NavMesh.Raycast(sourcePos, targetPos, out hit, NavMesh.AllAreas);
+        bool blocked = NavMesh.Raycast(sourcePos, targetPos, out hit, NavMesh.AllAreas);
         // True when the straight line on the mesh is unobstructed; otherwise depends on the status
         // of the agent's current path.
-        return !isReachable || agent.pathStatus != NavMeshPathStatus.PathPartial;
+        return !blocked || agent.pathStatus != NavMeshPathStatus.PathPartial;
     }
 
 	public void RotateTowards (Vector3 targetPos)

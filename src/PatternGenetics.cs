@@ -48,12 +48,12 @@ public class PatternGenetics : MonoBehaviour
     /// numberOfPatterns - 1; otherwise it is inherited.
     /// For example, parent 2 gives 1, 2 or 3 with chances 0.2, 0.6 and 0.2.
     /// </summary>
-    private int GetRandomChildPattern(int parentColor)
+    private int GetRandomChildPattern(int parentPattern)
     {
-        float colorR = Random.Range(0f, 1f);
-        if (colorR <= generationDeviation)
-            return Mathf.Clamp(Random.Range(0, 2) == 0 ? parentColor - 1 : parentColor + 1, 0, numberOfPatterns - 1);
+        float random = Random.Range(0f, 1f);
+        if (random <= generationDeviation)
+            return Mathf.Clamp(Random.Range(0, 2) == 0 ? parentPattern - 1 : parentPattern + 1, 0, numberOfPatterns - 1);
 
-        return parentColor;
+        return parentPattern;
     }  
 }
