@@ -19,8 +19,7 @@ public class Footsteps : MonoBehaviour
 		// The source is added to the creature, not to this object, and is spatialised through
 		// ONSP.
 		myAudioSource = creature.AddComponent<AudioSource> ();
-		ONSPAudioSource onsp = creature.AddComponent<ONSPAudioSource>();
-		onsp.SetAudioSource (myAudioSource);
+		creature.AddComponent<ONSPAudioSource>().SetAudioSource (myAudioSource);
         // Volume and pitch are read once, so later Inspector changes do not apply.
         myAudioSource.volume = volume;
         myAudioSource.pitch = pitch;

@@ -25,7 +25,7 @@ public class PickableObject : MonoBehaviour {
 	private void Start() {
 		// The audio source is created at runtime and routed through the Oculus spatializer. Volume
 		// and pitch are copied only here, so later changes to those fields are not heard.
-		myAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+		myAudioSource = gameObject.AddComponent<AudioSource>();
 		gameObject.AddComponent<ONSPAudioSource>().SetAudioSource(myAudioSource);
 		
 		myAudioSource.volume = volume;

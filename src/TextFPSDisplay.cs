@@ -53,9 +53,9 @@ public class TextFPSDisplay : MonoBehaviour
 					text.text = string.Format ("{0:F2} FPS", fps);
 					// With a target of 60: above 55 is green, above 35 is yellow, anything else is
 					// red.
-					if (fps > (float)(targetFPS - 5))
+					if (fps > targetFPS - 5)
 						text.color = Color.green;
-					else if (fps > (float)((targetFPS / 2) + 5))
+					else if (fps > (targetFPS / 2) + 5)
 						text.color = Color.yellow;
 					else
 						text.color = Color.red;
