@@ -25,12 +25,6 @@ public abstract class Throwable : InteractiveItem
         }
     }
 
-    private Vector3 GetPlayerPosition()
-    {
-        // Needs an object tagged "Player".
-        return GameObject.FindGameObjectWithTag("Player").transform.position;
-    }
-
     private Vector3 BallisticVel(Vector3 targetPos, Vector3 currentPos, float angle)
     {
         // Direction and distance are measured from the item's position.
